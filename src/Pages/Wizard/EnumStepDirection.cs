@@ -1,0 +1,8 @@
+namespace Dalratro.Aanvullend.Pages.Wizard
+{
+    public enum EnumStepDirection
+    {
+        Backward = 0,
+        Forward,
+    }
+}
