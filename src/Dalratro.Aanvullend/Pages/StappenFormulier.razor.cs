@@ -517,7 +517,7 @@ public class StappenFormulier : ComponentBase
             }
         }
 
-        if (wizard.BlockStep == false || wizard.StepDirection == EnumStepDirection.Backwards)
+        if (wizard.BlockStep == false || wizard.StepDirection == EnumStepDirection.Backward)
         {
             await ApiService.VerstuurGegevens(new RootFormulierViewModel
             {

@@ -520,7 +520,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
 
                 if (PersoonsGegevens != null)
                 {
-                    PersoonsGegevens.Voorletters! = new string(PersoonsGegevens.Voorletters?.Trim().ToCharArray().Where(c => !char.IsWhiteSpace(c) || !HasSpecialChars(c.ToString())).ToArray());
+                    PersoonsGegevens.Voorletters = new string(PersoonsGegevens.Voorletters?.Trim().ToCharArray().Where(c => !char.IsWhiteSpace(c) || !HasSpecialChars(c.ToString())).ToArray());
                 }
             }
             await ValidEntriesCallback.InvokeAsync(allValid);
@@ -640,7 +640,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
                 }
                 PersoonsGegevens.Voorletters = PersoonsGegevens.Voorletters.Replace('.', ' ');
 
-                PersoonsGegevens.Voorletters! = new string(PersoonsGegevens.Voorletters?.Trim().ToCharArray().Where(c => !char.IsWhiteSpace(c)).ToArray());
+                PersoonsGegevens.Voorletters = new string(PersoonsGegevens.Voorletters?.Trim().ToCharArray().Where(c => !char.IsWhiteSpace(c)).ToArray());
 
                 // Roep een methode aan om punten tussen karakters toe te voegen
                 PersoonsGegevens.Voorletters = AddDotsBetweenCharacters(PersoonsGegevens.Voorletters);

@@ -12,7 +12,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
     {
         [Inject] private StateContainer StateContainer { get; set; }
         [Inject] private ApiService ApiService { get; set; }
-        [Parameter] public PolisViewModel? Polisnummer { get; set; }
+        [Parameter] public PolisViewModel? Polisnummer { get; set; } = new PolisViewModel();
         [Parameter] public EventCallback<bool> ValidEntriesCallback { get; set; }
         [Parameter] public EventCallback<(int Id, string Endpoint)> DeleteCallback { get; set; }
         [Parameter] public bool HideDeleteButton { get; set; }

@@ -172,11 +172,4 @@ namespace Dalratro.Aanvullend.Pages.Wizard
         
         }
     }
-    #region Helper_Classes_And_Definitions
-    public enum EnumStepDirection
-    {
-        Forward,
-        Backward
-    }
-    #endregion
 }
