@@ -184,7 +184,7 @@ public class AdresGegevens : ComponentBase
         var inputRegex = @"^[1-9][0-9]{3}\s?(?!sa|sd|ss)[a-zA-Z]{2}$";
         this.showErrorPostCode = true;
         this.StateHasChanged();
-        return System.Text.RegularExpressions.Regex.IsMatch(postCode, inputRegex);
+        return System.Text.RegularExpressions.Regex.IsMatch(postCode, inputRegex, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
     }
 
     private async Task ValidatePostcodeOnInput(ChangeEventArgs e)
