@@ -16,14 +16,14 @@ app.UseCors();
 var sessies = new ConcurrentDictionary<string, Dossier>();
 var nextId = 1000;
 
-Dossier? Sessie(HttpRequest request)
+Dossier Sessie(HttpRequest request)
 {
     var header = request.Headers.Authorization.ToString();
     var token = header.StartsWith("bearer ", StringComparison.OrdinalIgnoreCase) ? header[7..].Trim() : "";
     return sessies.TryGetValue(token, out var dossier) ? dossier : null;
 }
 
-void Bewaar<T>(List<T> opgeslagen, List<T>? nieuw, Func<T, int> id, Action<T, int> zetId)
+void Bewaar<T>(List<T> opgeslagen, List<T> nieuw, Func<T, int> id, Action<T, int> zetId)
 {
     foreach (var item in nieuw ?? new List<T>())
     {
