@@ -42,7 +42,12 @@ public abstract class FormulierTestBase : BunitContext
     protected IRenderedComponent<StappenFormulier> OpenLoggedIn(string query)
     {
         var cut = Open(query);
-        cut.WaitForAssertion(() => Assert.Contains("Dossiernummer: ", cut.Markup));
+        cut.WaitForAssertion(() =>
+        {
+            Assert.DoesNotContain("class=\"loading\"", cut.Markup);
+            Assert.Contains("Dossiernummer: ", cut.Markup);
+            Assert.NotEmpty(cut.FindAll("a.nav-link.active"));
+        });
         return cut;
     }
 
@@ -51,7 +56,16 @@ public abstract class FormulierTestBase : BunitContext
         await cut.FindAll("button").First(b => b.TextContent.Trim().EndsWith(knop)).ClickAsync(new());
     }
 
-    protected static string Stap(IRenderedComponent<StappenFormulier> cut) => cut.Find("a.nav-link.active").TextContent;
+    protected static async Task GaNaarTab(IRenderedComponent<StappenFormulier> cut, string stap)
+    {
+        cut.WaitForAssertion(() => Assert.NotEmpty(cut.FindAll("a.nav-link")));
+        await cut.FindAll("a.nav-link").First(a => a.TextContent == stap).ClickAsync(new());
+        cut.WaitForAssertion(() => Assert.Equal(stap, Stap(cut)));
+    }
+
+    protected static string[] Tabs(IRenderedComponent<StappenFormulier> cut) => cut.FindAll("a.nav-link").Select(a => a.TextContent).ToArray();
+
+    protected static string Stap(IRenderedComponent<StappenFormulier> cut) => cut.Find(".nav-link.active").TextContent;
 
     protected override void Dispose(bool disposing)
     {
