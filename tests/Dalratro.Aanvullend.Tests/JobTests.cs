@@ -53,6 +53,8 @@ public class JobTests : FormulierTestBase
 
         cut.FindAll("#geslacht")[1].Input("Vrouw");
         cut.FindAll("#voorletters")[1].Change("S");
+        cut.FindAll("#emailadres")[1].Input("s.visser@example.nl");
+        Assert.Null(cut.FindAll("#achternaam")[1].GetAttribute("value"));
         cut.FindAll("#achternaam")[1].Change("Visser");
         cut.FindAll("#geboorteDatum")[1].Change("1990-02-03");
         cut.FindAll("#relatieTotDeelnemer")[1].Input("Kind");
@@ -184,5 +186,6 @@ public class JobTests : FormulierTestBase
         Assert.Contains(await Api.GetHoofdMaatschapijen(), m => m.Naam == "Achmea");
         Assert.True(await Api.Initialiseer("WP", "geheim-wp"));
         Assert.False(await Api.Initialiseer("CC", "geheim-wp"));
+        Assert.False(await Api.Initialiseer("WP", "geheim-wp&2"));
     }
 }

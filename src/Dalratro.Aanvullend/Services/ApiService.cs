@@ -160,7 +160,7 @@ namespace Dalratro.Aanvullend.Services
             {
                 var httpClient = _httpClientFactory.CreateClient("api");
                 httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("bearer", token);
-                var result = await httpClient.GetAsync($"/api/Default/Initialiseer?geheim={geheim}&label={label}");
+                var result = await httpClient.GetAsync($"/api/Default/Initialiseer?geheim={Uri.EscapeDataString(geheim)}&label={Uri.EscapeDataString(label)}");
                 var responseContent = await result.Content.ReadAsStringAsync();
 
                 returnvalue = JsonSerializer.Deserialize<bool>(responseContent);

@@ -378,7 +378,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
                 builder.AddAttribute(186, "class", "form-control");
                 builder.AddAttribute(187, "id", "emailadres");
                 builder.AddAttribute(188, "aria-describedby", "emailadresHelp");
-                builder.AddAttribute(189, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, ValidateAchternaamOnInput));
+                builder.AddAttribute(189, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, ValidateEmailOnInput));
                 builder.AddAttribute(190, "value", BindConverter.FormatValue(PersoonsGegevens.EmailAdres));
                 builder.AddAttribute(191, "onchange", EventCallback.Factory.CreateBinder(this, (string value) => PersoonsGegevens.EmailAdres = value, PersoonsGegevens.EmailAdres));
                 builder.SetUpdatesAttributeName("value");
@@ -581,6 +581,10 @@ namespace Dalratro.Aanvullend.Pages.Stappen
             }
             await ValidEntriesCallback.InvokeAsync(allValid);
             StateHasChanged();
+        }
+        private async Task ValidateEmailOnInput(ChangeEventArgs e)
+        {
+            await ValidEntriesCallback.InvokeAsync(true);
         }
         private async Task ValidatePolisnummerOnInput(ChangeEventArgs e)
         {
