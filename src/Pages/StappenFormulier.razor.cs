@@ -152,8 +152,7 @@ public class StappenFormulier : ComponentBase
         var queryStrings = HttpUtility.ParseQueryString(new Uri(NavManager.Uri).Query);
         label = queryStrings.Get("l") ?? "";
         geheimeCode = queryStrings.Get("g") ?? "";
-        _ = int.TryParse(queryStrings.Get("d"), out int d);
-        dossierNummer = d;
+        _ = int.TryParse(queryStrings.Get("d"), out dossierNummer);
         uniekeCode = queryStrings.Get("u") ?? "";
         urlVerzekeraar = queryStrings.Get("v") ?? "";
 

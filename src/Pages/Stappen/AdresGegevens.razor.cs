@@ -70,8 +70,8 @@ public class AdresGegevens : ComponentBase
         builder.AddAttribute(23, "id", "postCode");
         builder.AddAttribute(24, "aria-describedby", "postCodeHelp");
         builder.AddAttribute(25, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, ValidatePostcodeOnInput));
-        builder.AddAttribute(26, "value", BindConverter.FormatValue(adresGegevens.PostCode, (CultureInfo)null));
-        builder.AddAttribute(27, "onchange", EventCallback.Factory.CreateBinder(this, (string value) => adresGegevens.PostCode = value, adresGegevens.PostCode, (CultureInfo)null));
+        builder.AddAttribute(26, "value", BindConverter.FormatValue(adresGegevens.PostCode));
+        builder.AddAttribute(27, "onchange", EventCallback.Factory.CreateBinder(this, (string value) => adresGegevens.PostCode = value, adresGegevens.PostCode));
         builder.SetUpdatesAttributeName("value");
         builder.CloseElement();
         builder.AddMarkupContent(28, "\r\n                ");
@@ -123,8 +123,8 @@ public class AdresGegevens : ComponentBase
         builder.AddAttribute(59, "class", "form-control");
         builder.AddAttribute(60, "id", "huisnummer");
         builder.AddAttribute(61, "aria-describedby", "huisnummerHelp");
-        builder.AddAttribute(62, "value", BindConverter.FormatValue(adresGegevens.HuisnummerToevoeging, (CultureInfo)null));
-        builder.AddAttribute(63, "onchange", EventCallback.Factory.CreateBinder(this, (string value) => adresGegevens.HuisnummerToevoeging = value, adresGegevens.HuisnummerToevoeging, (CultureInfo)null));
+        builder.AddAttribute(62, "value", BindConverter.FormatValue(adresGegevens.HuisnummerToevoeging));
+        builder.AddAttribute(63, "onchange", EventCallback.Factory.CreateBinder(this, (string value) => adresGegevens.HuisnummerToevoeging = value, adresGegevens.HuisnummerToevoeging));
         builder.SetUpdatesAttributeName("value");
         builder.CloseElement();
         builder.AddMarkupContent(64, "\r\n                ");
