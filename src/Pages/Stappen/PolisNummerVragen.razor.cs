@@ -100,7 +100,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
         {
             StateHasChanged();
         }
-        public void state()
+        public void State()
         {
             StateContainer.ObjectTunnel.TryGetValue($"showErrorMaatschappij_{Polisnummer.Id}", out var result);
             if (result is not null)
