@@ -13,6 +13,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.JSInterop;
 using System.Web;
 using Dalratro.Aanvullend.Helpers;
+using Dalratro.Aanvullend.Models;
 using Dalratro.Aanvullend.Services;
 using System.Net.Http;
 using Dalratro.Aanvullend.Pages.Components;
@@ -647,13 +648,13 @@ public class StappenFormulier : ComponentBase
 
             switch (deleteEndpoint)
             {
-                case "RelatieGegevens":
+                case DefaultConstants.DELETE_ENDPOINT_DELETE_RELATIE_GEGEVENS:
                     persoonsgegevensModel = persoonsgegevensModel.Where(c => c.Id != deleteEntrieId).ToList();
                     break;
-                case "AdresGegevens":
+                case DefaultConstants.DELETE_ENDPOINT_DELETE_RELATIE_ADRES:
                     adresgegevensModel = adresgegevensModel.Where(c => c.Id != deleteEntrieId).ToList();
                     break;
-                case "PolisGegevens":
+                case DefaultConstants.DELETE_ENDPOINT_DELETE_RELATIE_POLIS:
                     polisnummersModel = polisnummersModel.Where(c => c.Id != deleteEntrieId).ToList();
                     break;
             }

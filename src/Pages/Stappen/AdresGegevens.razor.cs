@@ -5,13 +5,14 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Dalratro.Aanvullend.Helpers;
+using Dalratro.Aanvullend.Models;
 using Dalratro.Shared;
 
 namespace Dalratro.Aanvullend.Pages.Stappen;
 
 public class AdresGegevens : ComponentBase
 {
-    private string Endpoint = "AdresGegevens";
+    private string Endpoint = DefaultConstants.DELETE_ENDPOINT_DELETE_RELATIE_ADRES;
 
     [Parameter]
     public AdresGegevensViewModel adresGegevens { get; set; }

@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Dalratro.Aanvullend.Helpers;
+using Dalratro.Aanvullend.Models;
 using Dalratro.Shared;
 
 namespace Dalratro.Aanvullend.Pages.Stappen
@@ -71,7 +72,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
         private string errorMessagePolisnummer = "";
         private string errorMessageOpdracht = "";
 
-        string Endpoint = "RelatieGegevens";
+        string Endpoint = DefaultConstants.DELETE_ENDPOINT_DELETE_RELATIE_GEGEVENS;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {

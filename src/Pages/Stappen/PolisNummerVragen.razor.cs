@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Dalratro.Aanvullend.Helpers;
+using Dalratro.Aanvullend.Models;
 using Dalratro.Aanvullend.Services;
 using Dalratro.Shared;
 
@@ -20,7 +21,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
         public bool showErrorSelectMaatschappij = false;
         private bool showErrorPolisNumber = false;
         private bool showErrorPolisNumberExtra = false;
-        private string Endpoint = "PolisGegevens";
+        private string Endpoint = DefaultConstants.DELETE_ENDPOINT_DELETE_RELATIE_POLIS;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
