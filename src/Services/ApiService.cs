@@ -83,6 +83,7 @@ namespace Dalratro.Aanvullend.Services
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                returnvalue = null;
             }
 
             return returnvalue;
