@@ -72,7 +72,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
 
             builder.OpenElement(33, "div");
             builder.AddAttribute(34, "class", "mb-3 col-12");
-            builder.AddMarkupContent(35, "<label for=\"inputPolisnummer\" class=\"form-label\">Polisnummer extra</label>");
+            builder.AddMarkupContent(35, "<label for=\"inputPolisnummerExtra\" class=\"form-label\">Polisnummer extra</label>");
             builder.OpenElement(36, "input");
             builder.AddAttribute(37, "placeholder", "Vul hier eventueel uw extra polisnummer in");
             builder.AddAttribute(38, "type", "text");
@@ -85,10 +85,10 @@ namespace Dalratro.Aanvullend.Pages.Stappen
             builder.AddAttribute(45, "onchange", EventCallback.Factory.CreateBinder(this, value => Polisnummer.PolisnummerExtra = value, Polisnummer.PolisnummerExtra));
             builder.SetUpdatesAttributeName("value");
             builder.CloseElement();
-            builder.AddMarkupContent(47, "<div id=\"polisnummer\" class=\"form-text\">Vul hier uw extra polisnummer in</div>");
+            builder.AddMarkupContent(47, "<div id=\"polisnummerExtra\" class=\"form-text\">Vul hier uw extra polisnummer in</div>");
             if (showErrorPolisNumberExtra)
             {
-                builder.AddMarkupContent(48, "<div id=\"polisnummerError\" class=\"form-text alert-danger\">U mag alleen letters, cijfers 0 t/m 9 en een - invullen</div>");
+                builder.AddMarkupContent(48, "<div id=\"polisnummerExtraError\" class=\"form-text alert-danger\">U mag alleen letters, cijfers 0 t/m 9 en een - invullen</div>");
             }
             builder.CloseElement();
 
@@ -127,6 +127,10 @@ namespace Dalratro.Aanvullend.Pages.Stappen
                 if (type == "polisnummerextra")
                 {
                     showErrorPolisNumberExtra = false;
+                }
+                if (showErrorPolisNumber || showErrorPolisNumberExtra)
+                {
+                    check = false;
                 }
             }
             foreach (char c in value)
