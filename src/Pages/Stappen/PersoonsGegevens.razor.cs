@@ -113,6 +113,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
             builder.AddAttribute(24, "oninput", EventCallback.Factory.CreateBinder(this, (string value) => PersoonsGegevens.Geslacht = value, PersoonsGegevens.Geslacht));
             builder.SetUpdatesAttributeName("value");
             builder.OpenElement(25, "option");
+            builder.AddAttribute(26, "value", "");
             builder.AddAttribute(26, "selected");
             builder.AddContent(27, "Selecteer geslacht");
             builder.CloseElement();
@@ -124,7 +125,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
                 builder.CloseElement();
             }
             builder.CloseElement();
-            if (CheckErrorGeslacht())
+            if (CheckErrorGeslacht() || showErrorGeslacht)
             {
                 builder.AddMarkupContent(31, "<div id=\"geslachtError\" class=\"form-text alert-danger\">Selecteer geslacht!</div>");
             }
@@ -150,7 +151,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
             builder.CloseElement();
             builder.AddMarkupContent(47, "\r\n                ");
             builder.AddMarkupContent(48, "<div id=\"voorlettersHelp\" class=\"form-text\">Voorbeeld: T.A. </div>");
-            if (CheckErrorvoorletters())
+            if (CheckErrorvoorletters() || showErrorVoorletters)
             {
                 builder.OpenElement(49, "div");
                 builder.AddAttribute(50, "id", "voorlettersError");
@@ -204,7 +205,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
             builder.CloseElement();
             builder.AddMarkupContent(84, "\r\n                ");
             builder.AddMarkupContent(85, "<div id=\"achternaamHelp\" class=\"form-text\">Voorbeeld: Boer</div>");
-            if (CheckErrorAchternaam())
+            if (CheckErrorAchternaam() || showErrorAchternaam)
             {
                 builder.OpenElement(86, "div");
                 builder.AddAttribute(87, "id", "achternaamError");
@@ -233,7 +234,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
             builder.CloseElement();
             builder.AddMarkupContent(104, "\r\n                ");
             builder.AddMarkupContent(105, "<div id=\"geboorteDatumHelp\" class=\"form-text\">Voorbeeld: 01-01-1980</div>");
-            if (CheckErrorGeboorteDatum())
+            if (CheckErrorGeboorteDatum() || showErrorGeboorteDatum)
             {
                 builder.AddMarkupContent(106, "<div id=\"geboorteDatumError\" class=\"form-text alert-danger\">Geboortedatum is niet juist.</div>");
             }
@@ -261,7 +262,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
             {
                 builder.OpenElement(120, "div");
                 builder.AddAttribute(121, "class", "mb-3 col-12");
-                builder.AddMarkupContent(122, "<label for=\"achternaam\" class=\"form-label\">Polisnummer</label>\r\n                    ");
+                builder.AddMarkupContent(122, "<label for=\"polisnummer\" class=\"form-label\">Polisnummer</label>\r\n                    ");
                 builder.OpenElement(123, "input");
                 builder.AddAttribute(124, "placeholder", "Polisnummer");
                 builder.AddAttribute(125, "type", "text");
@@ -568,6 +569,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
                     {
                         showErrorAchternaam = true;  // Dit is geen letter
                         allValid = false;
+                        break;
                     }
                     else
                     {
@@ -760,7 +762,7 @@ namespace Dalratro.Aanvullend.Pages.Stappen
             StateContainer.ObjectTunnel.TryGetValue($"showErrorOpdracht_{this.PersoonsGegevens.Id}", out var errorOpdracht);
             if (errorOpdracht != null && (bool)errorOpdracht)
             {
-                this.showErrorToestemming = (bool)errorOpdracht;
+                this.showErrorOpdracht = (bool)errorOpdracht;
                 errorMessageOpdracht = Meldingen.Opdrachtbevestiging;
 
                 return true;
