@@ -116,20 +116,20 @@ public class AdresGegevens : ComponentBase
         // Huisnummertoevoeging
         builder.OpenElement(52, "div");
         builder.AddAttribute(53, "class", "mb-3 col-12");
-        builder.AddMarkupContent(54, "<label for=\"huisnummer\" class=\"form-label\">Huisnummertoevoeging</label>\r\n                ");
+        builder.AddMarkupContent(54, "<label for=\"huisnummerToevoeging\" class=\"form-label\">Huisnummertoevoeging</label>\r\n                ");
         builder.OpenElement(55, "input");
         builder.AddAttribute(56, "placeholder", "Huisnummertoevoeging");
         builder.AddAttribute(57, "onkeydown", "return /[a-z0-9]/i.test(event.key)");
         builder.AddAttribute(58, "type", "text");
         builder.AddAttribute(59, "class", "form-control");
-        builder.AddAttribute(60, "id", "huisnummer");
-        builder.AddAttribute(61, "aria-describedby", "huisnummerHelp");
+        builder.AddAttribute(60, "id", "huisnummerToevoeging");
+        builder.AddAttribute(61, "aria-describedby", "huisnummerToevoegingHelp");
         builder.AddAttribute(62, "value", BindConverter.FormatValue(adresGegevens.HuisnummerToevoeging));
         builder.AddAttribute(63, "onchange", EventCallback.Factory.CreateBinder(this, (string value) => adresGegevens.HuisnummerToevoeging = value, adresGegevens.HuisnummerToevoeging));
         builder.SetUpdatesAttributeName("value");
         builder.CloseElement();
         builder.AddMarkupContent(64, "\r\n                ");
-        builder.AddMarkupContent(65, "<div id=\"huisnummerHelp\" class=\"form-text\">Voorbeeld: A, b </div>");
+        builder.AddMarkupContent(65, "<div id=\"huisnummerToevoegingHelp\" class=\"form-text\">Voorbeeld: A, b </div>");
         builder.CloseElement();
 
         builder.CloseElement();
