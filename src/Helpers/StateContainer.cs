@@ -9,8 +9,13 @@ namespace Dalratro.Aanvullend.Helpers
     {
         public static int AddRoutingObjectParameter(this StateContainer stateContainer, object value)
         {
-            stateContainer.ObjectTunnel[value.GetHashCode()] = value;
-            return value.GetHashCode();
+            int key = value.GetHashCode();
+            while (stateContainer.ObjectTunnel.ContainsKey(key))
+            {
+                key++;
+            }
+            stateContainer.ObjectTunnel[key] = value;
+            return key;
         }
 
         public static T GetRoutingObjectParameter<T>(this StateContainer stateContainer, object hashCode)
