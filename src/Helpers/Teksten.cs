@@ -22,6 +22,7 @@ namespace Dalratro.Aanvullend.Helpers
         public string Persoonsgegevens { get; set; }
         public string Adresgegevens { get; set; }
         public string Polisgegevens1 { get; set; }
+        public string Polisgegevens2 { get; set; }
         public string Verstuurgegevens1 { get; set; }
         public string Verstuurgegevens2 { get; set; }
         public string Einde { get; set; }

@@ -682,6 +682,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenWPP.Persoonsgegevens;
                 tekstAdresgegevens = tekstenWPP.Adresgegevens;
                 tekstPolisgegevens1 = tekstenWPP.Polisgegevens1.Replace("#href", hyperLinkWpWpp);
+                tekstPolisgegevens2 = tekstenWPP.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenWPP.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenWPP.Verstuurgegevens2;
                 tekstEinde = tekstenWPP.Einde;
@@ -691,6 +692,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenWp.Persoonsgegevens;
                 tekstAdresgegevens = tekstenWp.Adresgegevens;
                 tekstPolisgegevens1 = tekstenWp.Polisgegevens1.Replace("#href", hyperLinkWpWpp);
+                tekstPolisgegevens2 = tekstenWp.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenWp.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenWp.Verstuurgegevens2;
                 tekstEinde = tekstenWp.Einde;
@@ -700,6 +702,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenCC.Persoonsgegevens;
                 tekstAdresgegevens = tekstenCC.Adresgegevens;
                 tekstPolisgegevens1 = tekstenCC.Polisgegevens1.Replace("#href", hyperLinkCc);
+                tekstPolisgegevens2 = tekstenCC.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenCC.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenCC.Verstuurgegevens2;
                 tekstEinde = tekstenCC.Einde;
@@ -709,6 +712,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenCCS.Persoonsgegevens;
                 tekstAdresgegevens = tekstenCCS.Adresgegevens;
                 tekstPolisgegevens1 = tekstenCCS.Polisgegevens1.Replace("#href", hyperLinkCcs);
+                tekstPolisgegevens2 = tekstenCCS.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenCCS.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenCCS.Verstuurgegevens2;
                 tekstEinde = tekstenCCS.Einde;
@@ -725,6 +729,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenWPP.Persoonsgegevens;
                 tekstAdresgegevens = tekstenWPP.Adresgegevens;
                 tekstPolisgegevens1 = tekstenWPP.Polisgegevens1.Replace("#href", hyperLinkWpWpp);
+                tekstPolisgegevens2 = tekstenWPP.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenWPP.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenWPP.Verstuurgegevens2;
                 tekstEinde = tekstenWPP.Einde;
@@ -734,6 +739,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenWp.Persoonsgegevens;
                 tekstAdresgegevens = tekstenWp.Adresgegevens;
                 tekstPolisgegevens1 = tekstenWp.Polisgegevens1.Replace("#href", hyperLinkWpWpp);
+                tekstPolisgegevens2 = tekstenWp.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenWp.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenWp.Verstuurgegevens2;
                 tekstEinde = tekstenWp.Einde;
@@ -743,6 +749,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenCC.Persoonsgegevens;
                 tekstAdresgegevens = tekstenCC.Adresgegevens;
                 tekstPolisgegevens1 = tekstenCC.Polisgegevens1.Replace("#href", hyperLinkCc);
+                tekstPolisgegevens2 = tekstenCC.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenCC.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenCC.Verstuurgegevens2;
                 tekstEinde = tekstenCC.Einde;
@@ -752,6 +759,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenCCS.Persoonsgegevens;
                 tekstAdresgegevens = tekstenCCS.Adresgegevens;
                 tekstPolisgegevens1 = tekstenCCS.Polisgegevens1.Replace("#href", hyperLinkCcs);
+                tekstPolisgegevens2 = tekstenCCS.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenCCS.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenCCS.Verstuurgegevens2;
                 tekstEinde = tekstenCCS.Einde;
@@ -768,6 +776,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenWPP.Persoonsgegevens;
                 tekstAdresgegevens = tekstenWPP.Adresgegevens;
                 tekstPolisgegevens1 = tekstenWPP.Polisgegevens1.Replace("#href", hyperLinkWpWpp);
+                tekstPolisgegevens2 = tekstenWPP.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenWPP.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenWPP.Verstuurgegevens2;
                 tekstEinde = tekstenWPP.Einde;
@@ -777,6 +786,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenWp.Persoonsgegevens;
                 tekstAdresgegevens = tekstenWp.Adresgegevens;
                 tekstPolisgegevens1 = tekstenWp.Polisgegevens1.Replace("#href", hyperLinkWpWpp);
+                tekstPolisgegevens2 = tekstenWp.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenWp.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenWp.Verstuurgegevens2;
                 tekstEinde = tekstenWp.Einde;
@@ -786,6 +796,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenCC.Persoonsgegevens;
                 tekstAdresgegevens = tekstenCC.Adresgegevens;
                 tekstPolisgegevens1 = tekstenCC.Polisgegevens1.Replace("#href", hyperLinkCc);
+                tekstPolisgegevens2 = tekstenCC.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenCC.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenCC.Verstuurgegevens2;
                 tekstEinde = tekstenCC.Einde;
@@ -795,6 +806,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenCCS.Persoonsgegevens;
                 tekstAdresgegevens = tekstenCCS.Adresgegevens;
                 tekstPolisgegevens1 = tekstenCCS.Polisgegevens1.Replace("#href", hyperLinkCcs);
+                tekstPolisgegevens2 = tekstenCCS.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenCCS.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenCCS.Verstuurgegevens2;
                 tekstEinde = tekstenCCS.Einde;
@@ -811,6 +823,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenWPP.Persoonsgegevens;
                 tekstAdresgegevens = tekstenWPP.Adresgegevens;
                 tekstPolisgegevens1 = tekstenWPP.Polisgegevens1.Replace("#href", hyperLinkWpWpp);
+                tekstPolisgegevens2 = tekstenWPP.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenWPP.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenWPP.Verstuurgegevens2;
                 tekstEinde = tekstenWPP.Einde;
@@ -820,6 +833,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenWp.Persoonsgegevens;
                 tekstAdresgegevens = tekstenWp.Adresgegevens;
                 tekstPolisgegevens1 = tekstenWp.Polisgegevens1.Replace("#href", hyperLinkWpWpp);
+                tekstPolisgegevens2 = tekstenWp.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenWp.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenWp.Verstuurgegevens2;
                 tekstEinde = tekstenWp.Einde;
@@ -829,6 +843,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenCC.Persoonsgegevens;
                 tekstAdresgegevens = tekstenCC.Adresgegevens;
                 tekstPolisgegevens1 = tekstenCC.Polisgegevens1.Replace("#href", hyperLinkCc);
+                tekstPolisgegevens2 = tekstenCC.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenCC.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenCC.Verstuurgegevens2;
                 tekstEinde = tekstenCC.Einde;
@@ -838,6 +853,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenCCS.Persoonsgegevens;
                 tekstAdresgegevens = tekstenCCS.Adresgegevens;
                 tekstPolisgegevens1 = tekstenCCS.Polisgegevens1.Replace("#href", hyperLinkCcs);
+                tekstPolisgegevens2 = tekstenCCS.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenCCS.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenCCS.Verstuurgegevens2;
                 tekstEinde = tekstenCCS.Einde;
@@ -855,6 +871,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenWPP.Persoonsgegevens;
                 tekstAdresgegevens = tekstenWPP.Adresgegevens;
                 tekstPolisgegevens1 = tekstenWPP.Polisgegevens1.Replace("#href", hyperLinkWpWpp);
+                tekstPolisgegevens2 = tekstenWPP.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenWPP.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenWPP.Verstuurgegevens2;
                 tekstEinde = tekstenWPP.Einde;
@@ -864,6 +881,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenWp.Persoonsgegevens;
                 tekstAdresgegevens = tekstenWp.Adresgegevens;
                 tekstPolisgegevens1 = tekstenWp.Polisgegevens1.Replace("#href", hyperLinkWpWpp);
+                tekstPolisgegevens2 = tekstenWp.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenWp.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenWp.Verstuurgegevens2;
                 tekstEinde = tekstenWp.Einde;
@@ -873,6 +891,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenCC.Persoonsgegevens;
                 tekstAdresgegevens = tekstenCC.Adresgegevens;
                 tekstPolisgegevens1 = tekstenCC.Polisgegevens1.Replace("#href", hyperLinkCc);
+                tekstPolisgegevens2 = tekstenCC.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenCC.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenCC.Verstuurgegevens2;
                 tekstEinde = tekstenCC.Einde;
@@ -882,6 +901,7 @@ public class StappenFormulier : ComponentBase
                 tekstPersoonsgegevens = tekstenCCS.Persoonsgegevens;
                 tekstAdresgegevens = tekstenCCS.Adresgegevens;
                 tekstPolisgegevens1 = tekstenCCS.Polisgegevens1.Replace("#href", hyperLinkCcs);
+                tekstPolisgegevens2 = tekstenCCS.Polisgegevens2;
                 tekstVerstuurgegevens1 = tekstenCCS.Verstuurgegevens1;
                 tekstVerstuurgegevens2 = tekstenCCS.Verstuurgegevens2;
                 tekstEinde = tekstenCCS.Einde;
