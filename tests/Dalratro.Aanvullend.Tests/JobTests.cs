@@ -94,6 +94,10 @@ public class JobTests : FormulierTestBase
         await Klik(cut, "Volgende");
         cut.WaitForAssertion(() => Assert.Equal("Adresgegevens", Stap(cut)));
 
+        var toevoeging = cut.Find("input[placeholder=Huisnummertoevoeging]");
+        Assert.Equal("Huisnummertoevoeging", cut.Find($"label[for={toevoeging.Id}]").TextContent);
+        Assert.Single(cut.FindAll("#" + toevoeging.GetAttribute("aria-describedby")));
+
         cut.Find("#postCode").Change("12 AB");
         await Klik(cut, "Volgende");
         cut.WaitForAssertion(() => Assert.Contains("Postcode is niet juist ingevuld.", cut.Markup));
@@ -112,6 +116,11 @@ public class JobTests : FormulierTestBase
         var cut = OpenLoggedIn(AsrLink);
         await GaNaarTab(cut, "Polisgegevens");
         Assert.Contains("href=\"https://www.merken-a.example/voortgang-procedures/overzicht-merknamen/\"", cut.Markup);
+        Assert.Contains("Heeft u nog meer polissen?", cut.Markup);
+        var extra = cut.Find("#inputPolisnummerExtra");
+        Assert.Equal("Polisnummer extra", cut.Find($"label[for={extra.Id}]").TextContent);
+        Assert.Single(cut.FindAll("#" + extra.GetAttribute("aria-describedby")));
+        Assert.Single(cut.FindAll("#polisnummer"));
 
         cut.Find("#inputPolisnummer").Input("AB/1");
         cut.WaitForAssertion(() => Assert.Contains("U mag alleen letters, cijfers 0 t/m 9 en een - invullen", cut.Markup));
@@ -144,6 +153,7 @@ public class JobTests : FormulierTestBase
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { "Persoonsgegevens", "Bevestigen", "Einde" }, Tabs(cut)));
         Assert.Equal("RE-123456", cut.Find("#polisnummer").GetAttribute("value"));
+        Assert.Equal("Polisnummer", cut.Find("label[for=polisnummer]").TextContent);
         Assert.Contains("aan Reaal hebben doorgegeven", cut.Markup);
     }
 

@@ -1,3 +1,5 @@
+using AngleSharp.Html.Dom;
+using Dalratro.Aanvullend.Helpers;
 using Dalratro.Aanvullend.Pages.Stappen;
 using Dalratro.Aanvullend.Services;
 using Dalratro.Shared;
@@ -59,12 +61,56 @@ public class RuleTests : FormulierTestBase
     }
 
     [Fact]
+    public void PersonFieldsShowWhatIsWrongWhileTyping()
+    {
+        var persoon = new PersoonsGegevensViewModel();
+        var cut = Render<Persoonsgegevens>(p => p
+            .Add(c => c.PersoonsGegevens, persoon)
+            .Add(c => c.ListGeslacht, new List<string> { "Man", "Vrouw" })
+            .Add(c => c.RelatieTotDeelnemer, new List<string>()));
+
+        cut.Find("#voorletters").Input("A1");
+        Assert.Equal("U mag alleen voorletters invullen!", cut.Find("#voorlettersError").TextContent);
+
+        cut.Find("#achternaam").Input("1a");
+        Assert.Equal("U mag alleen letters invullen!", cut.Find("#achternaamError").TextContent);
+
+        cut.Find("#geboorteDatum").Input("2021-01-01");
+        Assert.NotNull(cut.Find("#geboorteDatumError"));
+
+        // What a browser sends when the first option is chosen again.
+        var keuze = ((IHtmlOptionElement)cut.Find("#geslacht option")).Value;
+        cut.Find("#geslacht").Input("Man");
+        cut.Find("#geslacht").Input(keuze);
+        cut.Find("#geslacht").Change(keuze);
+        Assert.True(string.IsNullOrEmpty(persoon.Geslacht));
+        Assert.NotNull(cut.Find("#geslachtError"));
+    }
+
+    [Fact]
+    public void RoutingObjectParametersWithEqualHashCodesStayApart()
+    {
+        var stateContainer = new StateContainer();
+
+        var eerste = stateContainer.AddRoutingObjectParameter("polis");
+        var tweede = stateContainer.AddRoutingObjectParameter("polis");
+
+        Assert.Equal("polis", stateContainer.GetRoutingObjectParameter<string>(eerste));
+        Assert.Equal("polis", stateContainer.GetRoutingObjectParameter<string>(tweede));
+    }
+
+    [Fact]
     public async Task WizardStaysWhileAnEntryIsInvalid()
     {
         var cut = OpenLoggedIn("l=WP&g=geheim-wp&d=1001&u=ASR1001");
         await GaNaarTab(cut, "Polisgegevens");
 
         cut.Find("#inputPolisnummer").Input("AB/1");
+        await Klik(cut, "Volgende");
+        Assert.Equal("Polisgegevens", Stap(cut));
+
+        cut.Find("#inputPolisnummerExtra").Input("X");
+        cut.Find("#inputPolisnummerExtra").Input("");
         await Klik(cut, "Volgende");
         Assert.Equal("Polisgegevens", Stap(cut));
 
@@ -81,7 +127,7 @@ public class RuleTests : FormulierTestBase
         var api = new ApiService(services.BuildServiceProvider().GetRequiredService<IHttpClientFactory>());
 
         Assert.False((await api.Inloggen(new InlogViewModel { DossierNummer = 1001, UniekeCode = "ASR1001", GeheimeCode = "geheim-wp" })).LoggedInSucces);
-        Assert.Empty((await api.HaalGegevensOp()).PersoonGegevens);
+        Assert.Null(await api.HaalGegevensOp());
         Assert.Empty(await api.HaalGeslachtOp());
         Assert.Empty(await api.GetHoofdMaatschapijen());
         Assert.False(await api.Initialiseer("WP", "geheim-wp"));
